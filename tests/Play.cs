@@ -1,0 +1,27 @@
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the example on a new profile and types its commands; returns what the last show shows.
+/// </summary>
+static class Play {
+
+	public static string Start (params string[] commands) {
+		Scenes.Start();
+		return Run(commands);
+	}
+
+	public static string Run (params string[] commands) {
+		string shown = null;
+		foreach (string command in commands)
+			shown = Program.Run(command) ?? shown;
+		return shown;
+	}
+
+	public static T Get<T> (string name) {
+		return GameObject.Find(name).GetComponent<T>();
+	}
+}
