@@ -215,7 +215,7 @@ public class GameManager : MonoBehaviour {
 		completeText.text = text;
 		if (win) {
 			stars.SetActive(true);
-			int num = PlayerPrefs.GetInt("ManticoreLock");
+			int num = PlayerPrefs.GetInt("ManticoreLock",1);
 			// The next level unlocks only when the highest unlocked level is won. Replaying an
 			// older level changes nothing.
 			if (num == currentLevel)

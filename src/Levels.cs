@@ -16,7 +16,7 @@ public class Levels : MonoBehaviour {
 
 	void Start () {
 		Time.timeScale = 1;
-		levelLock = PlayerPrefs.GetInt("ManticoreLock");
+		levelLock = PlayerPrefs.GetInt("ManticoreLock",1);
 		// Level i+1 is playable when the saved unlock value is at least i+1. The three arrays need
 		// 16 entries.
 		for (int i = 0; i < 16; i ++) {

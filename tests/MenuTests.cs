@@ -39,4 +39,13 @@ public class MenuTests {
 	public void GoLevelSavesTheLevelAndLoadsItsGroup () {
 		Assert.StartsWith("scene Level2, timeScale 1, ManticoreLast 11", Play.Start("load 1Levels", "send Levels GoLevel 11", "show"));
 	}
+
+	[Fact]
+	public void ANewProfileOpensLevel1AndItsWinOpensLevel2 () {
+		Assert.Contains("Area1 | Level1 | \"1\" | Level2 (locked) |", Play.Start("load 1Levels", "show"));
+		Play.Run("send Levels GoLevel 1");
+		for (int i = 0; i < 4; i ++)
+			Play.Run("key C", "frames 1");
+		Assert.Contains("Level2 | \"2\" | Level3 (locked) |", Play.Run("load 1Levels", "show"));
+	}
 }
