@@ -84,7 +84,7 @@ public static class Program {
 		GameObject player = GameObject.Find("Player");
 		if (player != null) {
 			Animator animator = player.GetComponent<Animator>();
-			lines.Add($"player at {player.transform.position}, trigger {animator.trigger ?? "none"}, Speed {animator.floats?["Speed"] ?? 0:F2}");
+			lines.Add($"player at {player.transform.position}, triggers {animator.triggers}, last {animator.trigger ?? "none"}, Speed {animator.floats?["Speed"] ?? 0:F2}");
 			lines.Add($"enemies {Count("Enemy(Clone)")}, blood {Count("Blood(Clone)")}");
 		}
 		return string.Join(Environment.NewLine, lines);

@@ -112,7 +112,7 @@ public static class Scenes {
 		player.attackSounds = Clips("Attack0", "Attack1");
 		player.dieSound = Clips("Die")[0];
 		player.roarSound = Clips("Roar")[0];
-		p.AddComponent<Animator>();
+		p.AddComponent<Animator>().behaviours = new StateMachineBehaviour[] { new AttackState() };
 		p.AddComponent<CharacterController>();
 		player.biteCollider = Weapon("Bite", p);
 		player.clawCollider = Weapon("Claw", p);
@@ -123,6 +123,7 @@ public static class Scenes {
 
 	static SphereCollider Weapon (string name, GameObject player) {
 		GameObject g = Make(name, player);
+		g.AddComponent<Weapon>();
 		SphereCollider collider = g.AddComponent<SphereCollider>();
 		collider.enabled = false;
 		return collider;

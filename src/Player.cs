@@ -119,8 +119,8 @@ public class Player : MonoBehaviour {
 	public void Attack () {
 		if (canAttack) {
 			// The integer range gives 0 or 1, so this triggers Attack0 or Attack1 and attackSounds
-			// needs two clips. canAttack stays false until something outside this class sets it
-			// again.
+			// needs two clips. canAttack stays false until AttackState sets it again when the attack
+			// state ends.
 			anim.SetTrigger("Attack" + Random.Range(0,2));
 			canAttack = false;
 			sounder.PlayOneShot(attackSounds[Random.Range(0,2)]);

@@ -390,14 +390,16 @@ namespace UnityEngine {
 
 	public class Animator : Behaviour {
 
-		// Not part of Unity's API: the last trigger set, the floats set, and the behaviours of the
-		// states, which the scene gives it as the controller asset does.
+		// Not part of Unity's API: the last trigger set and how many were set, the floats set, and
+		// the behaviours of the states, which the scene gives it as the controller asset does.
 		public string trigger;
+		public int triggers;
 		public Dictionary<string, float> floats;
 		public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
 
 		public void SetTrigger (string name) {
 			trigger = name;
+			triggers ++;
 		}
 
 		public void SetFloat (string name, float value) {
