@@ -84,7 +84,9 @@ public static class Program {
 		GameObject player = GameObject.Find("Player");
 		if (player != null) {
 			Animator animator = player.GetComponent<Animator>();
-			lines.Add($"player at {player.transform.position}, triggers {animator.triggers}, last {animator.trigger ?? "none"}, Speed {animator.floats?["Speed"] ?? 0:F2}");
+			TPCamera camera = Camera.main.GetComponent<TPCamera>();
+			lines.Add($"player at {player.transform.position}, facing {player.transform.forward}, triggers {animator.triggers}, last {animator.trigger ?? "none"}, Speed {animator.floats?["Speed"] ?? 0:F2}");
+			lines.Add($"camera at {camera.transform.position}, pitch {camera.mouseY:F2}, yaw {camera.mouseX:F2}");
 			lines.Add($"enemies {Count("Enemy(Clone)")}, blood {Count("Blood(Clone)")}");
 		}
 		return string.Join(Environment.NewLine, lines);
