@@ -295,13 +295,13 @@ namespace UnityEngine {
 				Call("OnEnable");
 		}
 
-		internal void Call (string methodName, params object[] args) {
+		internal object Call (string methodName, params object[] args) {
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null)
-				return;
+				return null;
 			object[] values = m.GetParameters().Select((p, i) => args[i] is string s && p.ParameterType != typeof(string)
 				? Convert.ChangeType(s, p.ParameterType, CultureInfo.InvariantCulture) : args[i]).ToArray();
-			m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, values, null);
+			return m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, values, null);
 		}
 
 		public void Invoke (string methodName, float time) {
@@ -318,8 +318,7 @@ namespace UnityEngine {
 		}
 
 		public void StartCoroutine (string methodName) {
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Run(methodName, (IEnumerator)m.Invoke(this, null));
+			Run(methodName, (IEnumerator)Call(methodName));
 		}
 
 		public void StopCoroutine (string methodName) {

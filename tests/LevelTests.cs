@@ -32,8 +32,7 @@ public class LevelTests {
 		Scenes.Start();
 		PlayerPrefs.SetInt("ManticoreLock", 3);
 		Play.Run("load 1Levels", "send Levels GoLevel 1");
-		for (int i = 0; i < 4; i ++)
-			Play.Run("key C", "frames 1");
+		Play.Press("C", 4);
 		Assert.Contains("COMPLETE!", Play.Run("frames 150", "show"));
 		Assert.Equal(3, PlayerPrefs.GetInt("ManticoreLock"));
 	}
@@ -81,7 +80,9 @@ public class LevelTests {
 
 	[Fact]
 	public void AWinRoarsAndShowsStarsAndNextAfter3Seconds () {
-		string shown = Level(1, "key C", "frames 1", "key C", "frames 1", "key C", "frames 1", "key C", "frames 150", "show");
+		Level(1);
+		Play.Press("C", 4);
+		string shown = Play.Run("frames 149", "show");
 		Assert.Contains("last Roar", shown);
 		Assert.DoesNotContain("Completed", shown);
 		Assert.Contains("Completed | \"COMPLETE!\" | Stars | Next", Play.Run("frames 1", "show"));

@@ -44,8 +44,7 @@ public class MenuTests {
 	public void ANewProfileOpensLevel1AndItsWinOpensLevel2 () {
 		Assert.Contains("Area1 | Level1 | \"1\" | Level2 (locked) |", Play.Start("load 1Levels", "show"));
 		Play.Run("send Levels GoLevel 1");
-		for (int i = 0; i < 4; i ++)
-			Play.Run("key C", "frames 1");
+		Play.Press("C", 4);
 		Assert.Contains("Level2 | \"2\" | Level3 (locked) |", Play.Run("load 1Levels", "show"));
 	}
 }

@@ -21,6 +21,12 @@ static class Play {
 		return shown;
 	}
 
+	// The key pressed once a frame, that many times.
+	public static void Press (string key, int times) {
+		for (int i = 0; i < times; i ++)
+			Run("key " + key, "frames 1");
+	}
+
 	public static T Get<T> (string name) {
 		return GameObject.Find(name).GetComponent<T>();
 	}
