@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour {
 		healthSlider.value -= healthTimer * Time.deltaTime;
 		// The drain is per second, and a kill refills the bar to 1. At healthTimer 0.02 a full bar
 		// lasts 50 seconds.
-		if (healthSlider.value < 0)
+		if (healthSlider.value <= 0)
 			GameFinished(false,"DEAD!");
 
 		//keyboard

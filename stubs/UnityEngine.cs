@@ -665,8 +665,13 @@ namespace UnityEngine {
 
 namespace UnityEngine.UI {
 
+	// As in the engine, the value stays within the slider's default minimum 0 and maximum 1.
 	public class Slider : Component {
-		public float value;
+		private float current;
+		public float value {
+			get { return current; }
+			set { current = Mathf.Clamp(value, 0, 1); }
+		}
 	}
 
 	public class Text : Component {

@@ -38,7 +38,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void HealthDrainsEachSecondAndBelowZeroTheBeastDies () {
+	public void HealthDrainsEachSecondAndAtZeroTheBeastDies () {
 		Assert.Contains("Health 0.96", Level(4, "frames 100", "show"));
 		Assert.Contains("last Die", Play.Run("frames 2401", "show"));
 		Assert.Contains("Completed | \"DEAD!\" | More", Play.Run("frames 150", "show"));
