@@ -57,6 +57,10 @@ public class Ads : MonoBehaviour {
     }
     public void Show()
     {
+        // A new request replaces the last ad: its waiting coroutine stops and it is destroyed.
+        StopCoroutine("ReklamiGoster");
+        if (reklamObjesi != null)
+            reklamObjesi.Destroy();
         reklamObjesi = new InterstitialAd(caPub);
         AdRequest istek = new AdRequest.Builder().Build();
         reklamObjesi.LoadAd(istek);

@@ -35,5 +35,9 @@ namespace GoogleMobileAds.Api {
 		public void Show () {
 			shown.Add(unitId);
 		}
+
+		public void Destroy () {
+			loaded = false;
+		}
 	}
 }
