@@ -34,11 +34,11 @@ public class EnemyActivator : MonoBehaviour {
         anim = GetComponentInParent<Animator>();
         // Waypoints are gathered once; at least one object tagged Path must exist when this wakes,
         // since SetRandomPath indexes this array.
-        GameObject[] parh = GameObject.FindGameObjectsWithTag("Path");
-        paths = new Transform[parh.Length];
-        for (int i = 0; i < parh.Length; i++)
+        GameObject[] pathsTemp = GameObject.FindGameObjectsWithTag("Path");
+        paths = new Transform[pathsTemp.Length];
+        for (int i = 0; i < pathsTemp.Length; i++)
         {
-            paths[i] = parh[i].transform;
+            paths[i] = pathsTemp[i].transform;
         }
         col = GetComponentInParent<CapsuleCollider>(); 
 
@@ -78,7 +78,7 @@ public class EnemyActivator : MonoBehaviour {
                 break;
             // randomInt 1 later picks help clips 3 to 4 instead of 0 to 2.
             case 1:
-                bodies[(int)UnityEngine.Random.Range(1, 3)].SetActive(true);
+                bodies[UnityEngine.Random.Range(1, 3)].SetActive(true);
                 if (UnityEngine.Random.value > 0.5f) {
                     ponnyTail.SetActive(true);
                 }else {
@@ -146,7 +146,7 @@ public class EnemyActivator : MonoBehaviour {
         SetRandomPath();
     }
     void PlayHelpSoundI() {
-        PlayHelpSound((randomInt == 1) ? false : true);
+        PlayHelpSound(randomInt != 1);
     }
     /// <summary>
     /// Zombie nin bulanabileceği path noktlarını alarak gideceği yolu bulur
