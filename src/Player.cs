@@ -73,9 +73,7 @@ public class Player : MonoBehaviour {
 			speed = Mathf.Clamp(speed, 0, 1);
 			if (sprinting)
 				speed += 0.5f;
-			_rotation = Quaternion.LookRotation(targetDirection,Vector3.up);
-			Vector3 _ve = targetDirection.normalized;
-			_rotation = Quaternion.LookRotation(_ve);
+			_rotation = Quaternion.LookRotation(targetDirection.normalized);
 			// Each frame turns a fixed share of the remaining angle: 5 × 0.02 s is 10%.
 			transform.rotation = Quaternion.Slerp(transform.rotation,_rotation,rotationSpeed * Time.deltaTime);
 			controller.Move(transform.forward * (speed * moveSpeed * Time.deltaTime));
