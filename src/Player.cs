@@ -93,8 +93,7 @@ public class Player : MonoBehaviour {
 			// Forward is flattened so camera pitch does not tilt the heading.
 			forward.y = 0;
 			Vector3 right = tpCamera.transform.TransformDirection(Vector3.right);
-			Vector3 targetDir = input.x * right + input.y * forward;
-			return targetDir;
+			return input.x * right + input.y * forward;
 		}
 	}
 
